@@ -1,0 +1,213 @@
+using UnityEngine;
+
+public class TagMove02 : MonoBehaviour
+{
+    RaycastHit hit;
+
+    public bool isTouchDown;
+
+    public Transform lastname;
+
+    GetBox01 GB01;
+
+    GetBox01 GB0;
+    GameManager_02 GM02;
+
+    public static bool Canmove;
+
+    Transform Cam;
+
+    Vector3 TouchMove;
+    Vector3 TouchDown;
+
+    float SmoothRot;
+    float SmoothRot1;
+
+    // Use this for initialization
+    void Start()
+    {
+        Cam = Camera.main.transform.parent;
+        Canmove = false;
+        GM02 = GetComponent<GameManager_02>();
+        isTouchDown = false;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+        if (Canmove)
+        {
+
+
+            //鼠标左键按下检测盒子移动按钮
+            if (Input.GetMouseButtonDown(0) && !GM02.isWin)
+            {
+                if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, 1000f, LayerMask.GetMask("Base")))
+                {
+                    if (hit.transform.name == "box2")
+                    {
+
+                        GM02.showMovetag();
+
+                        print(hit.transform.name);
+
+
+                        print(hit.transform.parent.name);
+
+                        GB01 = hit.transform.parent.GetComponent<GetBox01>();
+
+                        if (lastname != null)
+                        {
+                            GB0 = lastname.GetComponent<GetBox01>();
+                        }
+
+
+                        if (GB01 != null)
+                        {
+
+                            if (!isTouchDown)
+                            {
+                                if (GB01.NowNumber != 0)
+                                {
+
+                                    GM02.movetag++;
+
+                                    //刚触摸时候
+                                    if (GB01.Nowlist[GB01.NowNumber - 1].GetComponent<Tag_02>() != null)
+                                    {
+                                        lastname = hit.transform.parent;
+
+                                        print("抬起");
+                                        Tag_02 AA = GB01.Nowlist[GB01.NowNumber - 1].GetComponent<Tag_02>();
+
+                                        if (AA != null)
+                                        {
+                                            AA.Up();
+                                        }
+
+                                        isTouchDown = true;
+                                    }
+
+
+
+
+                                }
+
+
+                            }
+                            else
+                            {
+                                //触摸点是原来的Box
+                                if (hit.transform.parent.name == lastname.name)
+                                {
+
+
+                                    print("重复抬起同一个");
+                                    isTouchDown = false;
+
+                                    if (GB0 != null)
+                                    {
+                                        Tag_02 BB = GB0.Nowlist[GB0.NowNumber - 1].GetComponent<Tag_02>();
+
+                                        if (BB != null)
+                                        {
+                                            BB.Reback();
+                                        }
+                                    }
+
+                                    lastname = null;
+
+                                }
+
+                                else
+                                {
+                                    print(GB01.NowNumber + "//" + GameManager_02.Layer);
+                                    if (GB01.NowNumber < GameManager_02.Layer)
+                                    {
+
+                                        print("发送指令可以移动");
+
+
+                                        if (GB0 != null)
+                                        {
+                                            Tag_02 BB = GB0.Nowlist[GB0.NowNumber - 1].GetComponent<Tag_02>();
+
+                                            if (BB != null)
+                                            {
+                                                Vector3 AA = hit.transform.parent.GetChild(2).position;
+
+                                                BB.NextTag(AA, hit.transform);
+                                                isTouchDown = false;
+                                                lastname = null;
+                                            }
+                                        }
+
+
+                                    }
+                                    else
+                                    {
+                                        print("位置已经满了");
+                                    }
+
+
+
+
+
+                                }
+
+
+
+
+                            }
+
+                        }
+
+                    }
+                }
+            }
+        }
+
+
+        CamRot();
+    }
+
+
+    void CamRot()
+    {
+        if (Input.GetMouseButtonDown(0))
+        {
+            TouchDown = Input.mousePosition;
+        }
+
+        if (Input.GetMouseButton(0))
+        {
+            TouchMove = Input.mousePosition;
+
+            SmoothRot = TouchMove.x - TouchDown.x;
+
+            TouchDown = TouchMove;
+
+            if (SmoothRot > 200)
+            {
+                SmoothRot = 200;
+            }
+            if (SmoothRot < -200)
+            {
+                SmoothRot = -200;
+            }
+        }
+
+        if (Input.GetMouseButtonUp(0))
+        {
+            SmoothRot = 0;
+        }
+
+
+        SmoothRot1 = Mathf.Lerp(SmoothRot1, SmoothRot * 0.1f, 0.1f);
+        Cam.transform.Rotate(0, SmoothRot1, 0);
+
+
+
+    }
+}
