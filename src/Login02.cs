@@ -32,6 +32,8 @@ public class Login02 : MonoBehaviour
     public Text aboutname;
     public Transform RetSet;
     public Text aboutUS_;
+    // The game server's address; the host points it at the server in use.
+    public string Server = "http://backup.hanoi-game.example";
 
     // Use this for initialization
     void Start()
@@ -80,7 +82,7 @@ public class Login02 : MonoBehaviour
         wwwForm.AddField("Info0", Info0);
         wwwForm.AddField("ID", FF);
 
-        string url = "http://backup.hanoi-game.example/Projects/Class/hannuota/game02/Login02.php";
+        string url = Server + "/Projects/Class/hannuota/game02/Login02.php";
         WWW GetID = new WWW(url, wwwForm);
         yield return GetID;
 
@@ -144,7 +146,7 @@ public class Login02 : MonoBehaviour
         wwwForm.AddField("ADS", PlayerPrefs.GetInt("ads01", 0));
         wwwForm.AddField("ID", FF);
 
-        string url = "http://backup.hanoi-game.example/Projects/Class/hannuota/game02/Update_list.php";
+        string url = Server + "/Projects/Class/hannuota/game02/Update_list.php";
         WWW LevelTag01 = new WWW(url, wwwForm);
         yield return LevelTag01;
 

@@ -48,8 +48,6 @@ public class TagMove02 : MonoBehaviour
                     if (hit.transform.name == "box2")
                     {
 
-                        GM02.showMovetag();
-
                         print(hit.transform.name);
 
 
@@ -72,6 +70,7 @@ public class TagMove02 : MonoBehaviour
                                 {
 
                                     GM02.movetag++;
+                                    GM02.showMovetag();
 
                                     //刚触摸时候
                                     if (GB01.Nowlist[GB01.NowNumber - 1].GetComponent<Tag_02>() != null)

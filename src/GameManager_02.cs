@@ -1,0 +1,34 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Runs a colour level: shows the moves and sets isWin once every disc stands on the peg that its
+/// Target names.
+/// </summary>
+public class GameManager_02 : MonoBehaviour
+{
+    public int movetag;
+    public Text Movetext;
+    public bool isWin;
+
+    // How many discs a peg holds.
+    public static int Layer = 2;
+
+    public void showMovetag()
+    {
+        Movetext.text = movetag.ToString();
+    }
+
+    void Update()
+    {
+        // TagMove02.Start clears Canmove, so it is set here, once the level has started.
+        TagMove02.Canmove = true;
+
+        foreach (Tag_02 T in FindObjectsOfType<Tag_02>())
+        {
+            if (T.isMove || T.parent0.name != T.Target)
+                return;
+        }
+        isWin = true;
+    }
+}
