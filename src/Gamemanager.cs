@@ -16,6 +16,8 @@ public class Gamemanager : MonoBehaviour
 
     void Start()
     {
+        // The selection is static, so a level starts with none left from the last one.
+        istouchTag = null;
         istimeloop = true;
     }
 
