@@ -9,6 +9,8 @@ public static class Host
     /// <summary>The game server that Base0's login talks to: the stand-in on this machine.</summary>
     public static string Server = "http://127.0.0.1:5080";
 
+    static Host() => Engine.Build = Build;
+
     public static void Main(string[] args)
     {
         if (args.Length > 0)
@@ -31,7 +33,6 @@ public static class Host
     /// <summary>Runs one command, then half a second of frames (wait: its own seconds).</summary>
     public static void Run(string command)
     {
-        Engine.Build = Build;
         string[] w = command.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         float seconds = 0.5f;
         switch (w.FirstOrDefault())
