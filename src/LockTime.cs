@@ -19,9 +19,9 @@ public class LockTime : MonoBehaviour
     public Transform[] Baselist;
     public string nowSceneName;
     private int islock;
-    private int DDDD;
+    private int language;
     public Transform[] DiskList;
-    private AdsManager ABD;
+    private AdsManager ads;
     public Text title1;
     public Text title2;
     public bool isAdd;
@@ -51,7 +51,7 @@ public class LockTime : MonoBehaviour
 
         Scene currentScene = SceneManager.GetActiveScene();
         nowSceneName = currentScene.name;
-        DDDD = PlayerPrefs.GetInt("Language", 0);
+        language = PlayerPrefs.GetInt("Language", 0);
         // Holds one star digit per level, indexed by NowTag - 1. NowTag must be from 1 to the
         // string length, which is 10 by default, or the indexing throws.
         string LevelNums = PlayerPrefs.GetString("level", "0000000000");
@@ -71,7 +71,7 @@ public class LockTime : MonoBehaviour
         }
 
         // Any language value other than 2 gets the Chinese texts, including the default of 0.
-        if (DDDD != 2)
+        if (language != 2)
         {
             CT.gameObject.SetActive(true);
             CM.gameObject.SetActive(true);
@@ -120,13 +120,12 @@ public class LockTime : MonoBehaviour
         GM01 = Main.GetComponent<Gamemanager>();
         yield return new WaitForEndOfFrame();
 
-        GameObject Ad0 = GameObject.Find("ADS");
-        if (Ad0 != null)
+        GameObject adsObject = GameObject.Find("ADS");
+        if (adsObject != null)
         {
-            ABD = Ad0.GetComponent<AdsManager>();
+            ads = adsObject.GetComponent<AdsManager>();
         }
 
-        islock = 0;
         // Only the value 3 restores the saved layout. Any other value lays out a fresh stack when
         // isAdd is set.
         islock = PlayerPrefs.GetInt(nowSceneName + "Lock", 0);
@@ -137,75 +136,72 @@ public class LockTime : MonoBehaviour
         {
             // Set to 2 straight away, so the saved layout is restored only once per resume.
             PlayerPrefs.SetInt(nowSceneName + "Lock", 2);
-            string saveList2 = PlayerPrefs.GetString(nowSceneName + "List", "");
-            print("List::" + nowSceneName + "List/" + saveList2);
-            Debug.Log("重置" + saveList2);
+            string savedList = PlayerPrefs.GetString(nowSceneName + "List", "");
+            print("List::" + nowSceneName + "List/" + savedList);
+            Debug.Log("重置" + savedList);
 
             // An empty list falls through to a fresh layout, but the saved move count and time are
             // still applied.
-            if (saveList2.Length != 0)
+            if (savedList.Length != 0)
             {
                 // The format is three digit groups split by '#', bottom disc first. Each digit
                 // indexes DiskList, so only up to 10 disc types can be stored.
-                string[] boxList = saveList2.Split('#');
+                string[] boxList = savedList.Split('#');
                 for (int i = 0; i < boxList[0].Length; i++)
                 {
-                    int ij = int.Parse(boxList[0][i].ToString());
-                    Transform second = Instantiate(DiskList[ij], Baselist[0].position, Quaternion.Euler(new Vector3(-90, 0, 0)));
+                    int diskIndex = int.Parse(boxList[0][i].ToString());
+                    Transform disk = Instantiate(DiskList[diskIndex], Baselist[0].position, Quaternion.Euler(new Vector3(-90, 0, 0)));
                     Debug.Log("nyn" + i);
-                    second.parent = Main;
+                    disk.parent = Main;
                     // Each disc spawns 8 units above its peg plus 1 per stack position, then falls
                     // into place.
-                    second.position = Baselist[0].position + Vector3.up * (8 + i * 1);
+                    disk.position = Baselist[0].position + Vector3.up * (8 + i);
                     // Disc names are 1-based and Show() subtracts 1 when saving. For example,
                     // DiskList[0] is named "1".
-                    second.name = (ij + 1).ToString();
+                    disk.name = (diskIndex + 1).ToString();
                     // Waiting a frame between discs lets each one start falling before the next
                     // one spawns above it.
                     yield return new WaitForEndOfFrame();
-                    Rigidbody M = second.GetComponent<Rigidbody>();
-                    if (M != null)
+                    Rigidbody body = disk.GetComponent<Rigidbody>();
+                    if (body != null)
                     {
                         // The downward push makes the disc settle sooner than gravity alone would.
-                        M.velocity = new Vector3(0, -5, 0);
+                        body.velocity = new Vector3(0, -5, 0);
                     }
-                    second = null;
                 }
 
                 yield return new WaitForEndOfFrame();
                 // 处理盘子列表
                 for (int i = 0; i < boxList[1].Length; i++)
                 {
-                    int ij = int.Parse(boxList[1][i].ToString());
-                    Transform second = Instantiate(DiskList[ij], Baselist[1].position, Quaternion.Euler(new Vector3(-90, 0, 0)));
+                    int diskIndex = int.Parse(boxList[1][i].ToString());
+                    Transform disk = Instantiate(DiskList[diskIndex], Baselist[1].position, Quaternion.Euler(new Vector3(-90, 0, 0)));
                     Debug.Log("nyn1" + i);
-                    second.parent = Main;
-                    second.position = Baselist[1].position + Vector3.up * (8 + i * 1);
-                    second.name = (ij + 1).ToString();
+                    disk.parent = Main;
+                    disk.position = Baselist[1].position + Vector3.up * (8 + i);
+                    disk.name = (diskIndex + 1).ToString();
                     yield return new WaitForEndOfFrame();
-                    Rigidbody M = second.GetComponent<Rigidbody>();
-                    if (M != null)
+                    Rigidbody body = disk.GetComponent<Rigidbody>();
+                    if (body != null)
                     {
-                        M.velocity = new Vector3(0, -5, 0);
+                        body.velocity = new Vector3(0, -5, 0);
                     }
-                    second = null;
                 }
 
                 yield return new WaitForEndOfFrame();
                 for (int i = 0; i < boxList[2].Length; i++)
                 {
-                    int ij = int.Parse(boxList[2][i].ToString());
-                    Transform second = Instantiate(DiskList[ij], Baselist[2].position, Quaternion.Euler(new Vector3(-90, 0, 0)));
-                    second.parent = Main;
-                    second.position = Baselist[2].position + Vector3.up * (8 + i * 1);
-                    second.name = (ij + 1).ToString();
+                    int diskIndex = int.Parse(boxList[2][i].ToString());
+                    Transform disk = Instantiate(DiskList[diskIndex], Baselist[2].position, Quaternion.Euler(new Vector3(-90, 0, 0)));
+                    disk.parent = Main;
+                    disk.position = Baselist[2].position + Vector3.up * (8 + i);
+                    disk.name = (diskIndex + 1).ToString();
                     yield return new WaitForEndOfFrame();
-                    Rigidbody M = second.GetComponent<Rigidbody>();
-                    if (M != null)
+                    Rigidbody body = disk.GetComponent<Rigidbody>();
+                    if (body != null)
                     {
-                        M.velocity = new Vector3(0, -5, 0);
+                        body.velocity = new Vector3(0, -5, 0);
                     }
-                    second = null;
                 }
             }
             else
@@ -217,15 +213,15 @@ public class LockTime : MonoBehaviour
                     {
                         // Puts NowTag discs on the third peg, largest index first. For example,
                         // NowTag 3 spawns DiskList[2], then [1], then [0], named "3", "2", "1".
-                        Transform second = Instantiate(DiskList[NowTag - p - 1], Baselist[2].position, Quaternion.Euler(new Vector3(-90, 0, 0)));
-                        second.parent = Main;
-                        second.position = Baselist[2].position + Vector3.up * (8 + p * 1);
-                        second.name = (NowTag - p).ToString();
+                        Transform disk = Instantiate(DiskList[NowTag - p - 1], Baselist[2].position, Quaternion.Euler(new Vector3(-90, 0, 0)));
+                        disk.parent = Main;
+                        disk.position = Baselist[2].position + Vector3.up * (8 + p);
+                        disk.name = (NowTag - p).ToString();
 
-                        Rigidbody M = second.GetComponent<Rigidbody>();
-                        if (M != null)
+                        Rigidbody body = disk.GetComponent<Rigidbody>();
+                        if (body != null)
                         {
-                            M.velocity = new Vector3(0, -5, 0);
+                            body.velocity = new Vector3(0, -5, 0);
                         }
                     }
                 }
@@ -244,14 +240,14 @@ public class LockTime : MonoBehaviour
                 Debug.Log("初始化摆放");
                 for (int p = 0; p < NowTag; p++)
                 {
-                    Transform second = Instantiate(DiskList[NowTag - p - 1], Baselist[2].position, Quaternion.Euler(new Vector3(-90, 0, 0)));
-                    second.parent = Main;
-                    second.position = Baselist[2].position + Vector3.up * (8 + p * 1);
-                    second.name = (NowTag - p).ToString();
-                    Rigidbody M = second.GetComponent<Rigidbody>();
-                    if (M != null)
+                    Transform disk = Instantiate(DiskList[NowTag - p - 1], Baselist[2].position, Quaternion.Euler(new Vector3(-90, 0, 0)));
+                    disk.parent = Main;
+                    disk.position = Baselist[2].position + Vector3.up * (8 + p);
+                    disk.name = (NowTag - p).ToString();
+                    Rigidbody body = disk.GetComponent<Rigidbody>();
+                    if (body != null)
                     {
-                        M.velocity = new Vector3(0, -5, 0);
+                        body.velocity = new Vector3(0, -5, 0);
                     }
                 }
             }
@@ -263,14 +259,14 @@ public class LockTime : MonoBehaviour
                 Debug.Log("初始化摆放");
                 for (int p = 0; p < NowTag; p++)
                 {
-                    Transform second = Instantiate(DiskList[NowTag - p - 1], Baselist[2].position, Quaternion.Euler(new Vector3(-90, 0, 0)));
-                    second.parent = Main;
-                    second.position = Baselist[2].position + Vector3.up * (8 + p * 1);
-                    second.name = (NowTag - p).ToString();
-                    Rigidbody M = second.GetComponent<Rigidbody>();
-                    if (M != null)
+                    Transform disk = Instantiate(DiskList[NowTag - p - 1], Baselist[2].position, Quaternion.Euler(new Vector3(-90, 0, 0)));
+                    disk.parent = Main;
+                    disk.position = Baselist[2].position + Vector3.up * (8 + p);
+                    disk.name = (NowTag - p).ToString();
+                    Rigidbody body = disk.GetComponent<Rigidbody>();
+                    if (body != null)
                     {
-                        M.velocity = new Vector3(0, -5, 0);
+                        body.velocity = new Vector3(0, -5, 0);
                     }
                 }
             }
@@ -286,50 +282,50 @@ public class LockTime : MonoBehaviour
     public void Show()
     {
         GM01.istimeloop = false;
-        string MMLast = "";
+        string box1List = "";
         // Reads 10 slots per peg, so BoxGet.list must hold at least 10 entries.
         for (int i = 0; i < 10; i++)
         {
-            BoxGet B01 = Baselist[0].GetComponent<BoxGet>();
+            BoxGet box = Baselist[0].GetComponent<BoxGet>();
 
-            if (B01.list[i] != null)
-                MMLast += int.Parse(B01.list[i].name) - 1;
+            if (box.list[i] != null)
+                box1List += int.Parse(box.list[i].name) - 1;
         }
-        Debug.Log(MMLast);
+        Debug.Log(box1List);
 
-        string MMLast2 = "";
+        string box2List = "";
         for (int i = 0; i < 10; i++)
         {
-            BoxGet B02 = Baselist[1].GetComponent<BoxGet>();
+            BoxGet box = Baselist[1].GetComponent<BoxGet>();
 
-            if (B02.list[i] != null)
-                MMLast2 += int.Parse(B02.list[i].name) - 1;
+            if (box.list[i] != null)
+                box2List += int.Parse(box.list[i].name) - 1;
         }
-        Debug.Log(MMLast2);
+        Debug.Log(box2List);
 
-        string MMLast3 = "";
+        string box3List = "";
         for (int i = 0; i < 10; i++)
         {
-            BoxGet If3 = Baselist[2].GetComponent<BoxGet>();
+            BoxGet box = Baselist[2].GetComponent<BoxGet>();
 
-            if (If3.list[i] != null)
-                MMLast3 += int.Parse(If3.list[i].name) - 1;
+            if (box.list[i] != null)
+                box3List += int.Parse(box.list[i].name) - 1;
         }
-        Debug.Log(MMLast3);
+        Debug.Log(box3List);
 
-        PlayerPrefs.SetString(nowSceneName + "List", MMLast + "#" + MMLast2 + "#" + MMLast3);
+        PlayerPrefs.SetString(nowSceneName + "List", box1List + "#" + box2List + "#" + box3List);
 
         Debug.Log(PlayerPrefs.GetString(nowSceneName + "List"));
 
-        print("List::" + nowSceneName + "List" + MMLast + "#" + MMLast2 + "#" + MMLast3);
+        print("List::" + nowSceneName + "List" + box1List + "#" + box2List + "#" + box3List);
 
         PlayerPrefs.SetInt(nowSceneName + "touchTag", GM01.touchTag);
         PlayerPrefs.SetInt(nowSceneName + "Timetag", GM01.Timetag);
 
-        Debug.Log(MMLast + "#" + MMLast2 + "#" + MMLast3);
+        Debug.Log(box1List + "#" + box2List + "#" + box3List);
 
         // Throws if no "ADS" object was found in Start.
-        ABD.SaveLevel(nowSceneName + "Lock");
+        ads.SaveLevel(nowSceneName + "Lock");
     }
     public void continue01()
     {
@@ -348,7 +344,7 @@ public class LockTime : MonoBehaviour
 
     public void ShowADS()
     {
-        ABD.ShowReward();
+        ads.ShowReward();
     }
 
     /// <summary>
@@ -358,7 +354,7 @@ public class LockTime : MonoBehaviour
     private void reload()
     {
         Scene currentScene = SceneManager.GetActiveScene();
-        DDDD = PlayerPrefs.GetInt("Language", 0);
+        language = PlayerPrefs.GetInt("Language", 0);
         string LevelNums = PlayerPrefs.GetString("level", "0000000000");
 
         // Stars are only switched on, never off, so a lower value read later does not hide stars
@@ -377,7 +373,7 @@ public class LockTime : MonoBehaviour
             xing03.gameObject.SetActive(true);
         }
 
-        if (DDDD != 2)
+        if (language != 2)
         {
             CT.gameObject.SetActive(true);
             CM.gameObject.SetActive(true);
