@@ -20,7 +20,7 @@ public class Login02 : MonoBehaviour
 
     public string count;
 
-    int FF;
+    int id;
 
     public bool isOne;
     string LastTime;
@@ -48,9 +48,9 @@ public class Login02 : MonoBehaviour
             Name = WWW.EscapeURL(Name);
             print(Name);
 
-            FF = PlayerPrefs.GetInt("ID", 0);
+            id = PlayerPrefs.GetInt("ID", 0);
 
-            if (FF == 0)
+            if (id == 0)
             {
                 StartCoroutine(One01());
 
@@ -58,7 +58,7 @@ public class Login02 : MonoBehaviour
             }
             else
             {
-                print("ID" + FF);
+                print("ID" + id);
                 StartCoroutine(Update_LevelTag());
             }
         }
@@ -80,13 +80,13 @@ public class Login02 : MonoBehaviour
         wwwForm.AddField("Tag", count);
         wwwForm.AddField("DeviceName", Name);
         wwwForm.AddField("Info0", Info0);
-        wwwForm.AddField("ID", FF);
+        wwwForm.AddField("ID", id);
 
         string url = Server + "/Projects/Class/hannuota/game02/Login02.php";
         WWW GetID = new WWW(url, wwwForm);
         yield return GetID;
 
-        if ((!string.IsNullOrEmpty(GetID.error)))
+        if (!string.IsNullOrEmpty(GetID.error))
         {
             print("第一次联网失败");
         
@@ -100,12 +100,12 @@ public class Login02 : MonoBehaviour
 
                 //获取返回值
                 print(GetID.text);
-                int A11 = int.Parse(GetID.text);
-                if (A11 != 0)
+                int newId = int.Parse(GetID.text);
+                if (newId != 0)
                 {
-                    PlayerPrefs.SetInt("ID", A11);
-                    FF = A11;
-                    print("ID" + A11);
+                    PlayerPrefs.SetInt("ID", newId);
+                    id = newId;
+                    print("ID" + newId);
                 }
 
                 StartCoroutine(Update_LevelTag());
@@ -123,8 +123,8 @@ public class Login02 : MonoBehaviour
 
     public void repaly()
     {
-        FF = PlayerPrefs.GetInt("ID", 0);
-        if (FF == 0)
+        id = PlayerPrefs.GetInt("ID", 0);
+        if (id == 0)
         {
             StartCoroutine(One01());
 
@@ -132,7 +132,7 @@ public class Login02 : MonoBehaviour
         }
         else
         {
-            print("ID" + FF);
+            print("ID" + id);
             StartCoroutine(Update_LevelTag());
         }
     }
@@ -144,13 +144,13 @@ public class Login02 : MonoBehaviour
         WWWForm wwwForm = new WWWForm();
         wwwForm.AddField("paw", "YOUR_API_PASSWORD");
         wwwForm.AddField("ADS", PlayerPrefs.GetInt("ads01", 0));
-        wwwForm.AddField("ID", FF);
+        wwwForm.AddField("ID", id);
 
         string url = Server + "/Projects/Class/hannuota/game02/Update_list.php";
-        WWW LevelTag01 = new WWW(url, wwwForm);
-        yield return LevelTag01;
+        WWW LevelTag = new WWW(url, wwwForm);
+        yield return LevelTag;
 
-        if ((!string.IsNullOrEmpty(LevelTag01.error)))
+        if (!string.IsNullOrEmpty(LevelTag.error))
         {
             print("联网失败");
             RetSet.gameObject.SetActive(true);
@@ -159,16 +159,16 @@ public class Login02 : MonoBehaviour
         {
 
             //获取返回值
-            print(LevelTag01.text);
+            print(LevelTag.text);
             print("UP_OK");
 
         
 
 
-            dontDel list1 = GameObject.Find("ADS").GetComponent<dontDel>();
-            if (list1 != null)
+            dontDel ads = GameObject.Find("ADS").GetComponent<dontDel>();
+            if (ads != null)
             {
-                list1.Getlist = LevelTag01.text;
+                ads.Getlist = LevelTag.text;
             }
 
             if (isOne)
@@ -182,9 +182,9 @@ public class Login02 : MonoBehaviour
 
     }
 
-    public void langauge(bool AA)
+    public void langauge(bool chinese)
     {
-        if (AA)
+        if (chinese)
         {
             PlayerPrefs.SetInt("Language", 1);
         }

@@ -10,9 +10,9 @@ public class MainLevel : MonoBehaviour {
 
  
 
-    public void Nextlevel(string AA)
+    public void Nextlevel(string sceneName)
     {
-        SceneManager.LoadScene(AA);
+        SceneManager.LoadScene(sceneName);
     }
 
 
