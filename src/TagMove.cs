@@ -8,7 +8,7 @@ public class TagMove : MonoBehaviour
     public Vector3 Base;
     public Vector3 New;
     public bool ismoving;
-    private Rigidbody Me;
+    private Rigidbody Body;
 
     public Material BaseMat;
     public Material Mat;
@@ -24,7 +24,7 @@ public class TagMove : MonoBehaviour
     {
         CanMove = false;
         isTouch = false;
-        Me = GetComponent<Rigidbody>();
+        Body = GetComponent<Rigidbody>();
         ismoving = false;
         Base = transform.position;
         Merender = GetComponent<Renderer>();
@@ -59,18 +59,18 @@ public class TagMove : MonoBehaviour
             // Covers a quarter of the remaining distance each frame, so the disc eases in and only
             // gets close within the 0.05 threshold.
             Base = Vector3.Lerp(Base, New, 0.25f);
-            Me.MovePosition(Base);
+            Body.MovePosition(Base);
             if (Vector3.Distance(transform.position, New) < 0.05f)
             {
                 // Once the disc arrives, it may only move vertically, so it drops straight onto
                 // the peg.
-                Me.constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationZ | RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionZ;
+                Body.constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationZ | RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionZ;
                 ismoving = false;
-                Me.isKinematic = false;
+                Body.isKinematic = false;
                 transform.GetComponent<MeshCollider>().isTrigger = false;
-                if (Me != null)
+                if (Body != null)
                 {
-                    Me.velocity = new Vector3(0, -5, 0);
+                    Body.velocity = new Vector3(0, -5, 0);
                 }
             }
         }

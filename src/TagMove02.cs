@@ -8,9 +8,9 @@ public class TagMove02 : MonoBehaviour
 
     public Transform lastname;
 
-    GetBox01 GB01;
+    GetBox01 box;
 
-    GetBox01 GB0;
+    GetBox01 lastBox;
     GameManager_02 GM02;
 
     public static bool Canmove;
@@ -53,36 +53,36 @@ public class TagMove02 : MonoBehaviour
 
                         print(hit.transform.parent.name);
 
-                        GB01 = hit.transform.parent.GetComponent<GetBox01>();
+                        box = hit.transform.parent.GetComponent<GetBox01>();
 
                         if (lastname != null)
                         {
-                            GB0 = lastname.GetComponent<GetBox01>();
+                            lastBox = lastname.GetComponent<GetBox01>();
                         }
 
 
-                        if (GB01 != null)
+                        if (box != null)
                         {
 
                             if (!isTouchDown)
                             {
-                                if (GB01.NowNumber != 0)
+                                if (box.NowNumber != 0)
                                 {
 
                                     GM02.movetag++;
                                     GM02.showMovetag();
 
                                     //刚触摸时候
-                                    if (GB01.Nowlist[GB01.NowNumber - 1].GetComponent<Tag_02>() != null)
+                                    if (box.Nowlist[box.NowNumber - 1].GetComponent<Tag_02>() != null)
                                     {
                                         lastname = hit.transform.parent;
 
                                         print("抬起");
-                                        Tag_02 AA = GB01.Nowlist[GB01.NowNumber - 1].GetComponent<Tag_02>();
+                                        Tag_02 disk = box.Nowlist[box.NowNumber - 1].GetComponent<Tag_02>();
 
-                                        if (AA != null)
+                                        if (disk != null)
                                         {
-                                            AA.Up();
+                                            disk.Up();
                                         }
 
                                         isTouchDown = true;
@@ -105,13 +105,13 @@ public class TagMove02 : MonoBehaviour
                                     print("重复抬起同一个");
                                     isTouchDown = false;
 
-                                    if (GB0 != null)
+                                    if (lastBox != null)
                                     {
-                                        Tag_02 BB = GB0.Nowlist[GB0.NowNumber - 1].GetComponent<Tag_02>();
+                                        Tag_02 disk = lastBox.Nowlist[lastBox.NowNumber - 1].GetComponent<Tag_02>();
 
-                                        if (BB != null)
+                                        if (disk != null)
                                         {
-                                            BB.Reback();
+                                            disk.Reback();
                                         }
                                     }
 
@@ -121,22 +121,22 @@ public class TagMove02 : MonoBehaviour
 
                                 else
                                 {
-                                    print(GB01.NowNumber + "//" + GameManager_02.Layer);
-                                    if (GB01.NowNumber < GameManager_02.Layer)
+                                    print(box.NowNumber + "//" + GameManager_02.Layer);
+                                    if (box.NowNumber < GameManager_02.Layer)
                                     {
 
                                         print("发送指令可以移动");
 
 
-                                        if (GB0 != null)
+                                        if (lastBox != null)
                                         {
-                                            Tag_02 BB = GB0.Nowlist[GB0.NowNumber - 1].GetComponent<Tag_02>();
+                                            Tag_02 disk = lastBox.Nowlist[lastBox.NowNumber - 1].GetComponent<Tag_02>();
 
-                                            if (BB != null)
+                                            if (disk != null)
                                             {
-                                                Vector3 AA = hit.transform.parent.GetChild(2).position;
+                                                Vector3 target = hit.transform.parent.GetChild(2).position;
 
-                                                BB.NextTag(AA, hit.transform);
+                                                disk.NextTag(target, hit.transform);
                                                 isTouchDown = false;
                                                 lastname = null;
                                             }

@@ -8,7 +8,7 @@ public class Tag_02 : MonoBehaviour
     public string Target;
 
     public Transform parent0;
-    Rigidbody RG01;
+    Rigidbody Body;
     public bool isMove;
     Vector3 BasePos;
     GameManager_02 GM02;
@@ -23,7 +23,7 @@ public class Tag_02 : MonoBehaviour
         GM02 = Camera.main.GetComponent<GameManager_02>();
         isMove = false;
 
-        RG01 = GetComponent<Rigidbody>();
+        Body = GetComponent<Rigidbody>();
     }
 
 
@@ -31,28 +31,28 @@ public class Tag_02 : MonoBehaviour
     public void Up()
     {
         MeRender.material = BaseMat;
-        RG01.isKinematic = true;
-        BasePos = parent0.GetChild(2).transform.position + (-Vector3.up);
+        Body.isKinematic = true;
+        BasePos = parent0.GetChild(2).position + (-Vector3.up);
         isMove = true;
     }
-    public void NextTag(Vector3 AA, Transform BB)
+    public void NextTag(Vector3 position, Transform box)
     {
         MeRender.material = BaseMat;
-        BasePos = AA;
+        BasePos = position;
 
         StartCoroutine(Distest());
 
 
-        GetBox01 pp = parent0.GetComponent<GetBox01>();
-        pp.Nowlist[pp.NowNumber - 1] = null;
-        pp.NowNumber--;
+        GetBox01 oldBox = parent0.GetComponent<GetBox01>();
+        oldBox.Nowlist[oldBox.NowNumber - 1] = null;
+        oldBox.NowNumber--;
 
 
 
-        parent0 = BB.parent;//new pos1
-        GetBox01 pp0 = BB.parent.GetComponent<GetBox01>();
-        pp0.NowNumber++;
-        pp0.Nowlist[pp0.NowNumber - 1] = transform;
+        parent0 = box.parent; // the new peg
+        GetBox01 newBox = box.parent.GetComponent<GetBox01>();
+        newBox.NowNumber++;
+        newBox.Nowlist[newBox.NowNumber - 1] = transform;
 
 
     }
@@ -60,16 +60,16 @@ public class Tag_02 : MonoBehaviour
     public void Reback()
     {
         MeRender.material = BaseMat;
-        RG01.isKinematic = false;
-        RG01.velocity = new Vector3(0, -10, 0);
-        BasePos = parent0.GetChild(2).transform.position;
+        Body.isKinematic = false;
+        Body.velocity = new Vector3(0, -10, 0);
+        BasePos = parent0.GetChild(2).position;
         isMove = false;
 
     }
 
     IEnumerator Distest()
     {
-        float dis = 100;
+        float dis;
         do
         {
             dis = Vector3.Distance(this.transform.position, BasePos);
@@ -79,8 +79,8 @@ public class Tag_02 : MonoBehaviour
 
         MeRender.material = BaseMat;
         isMove = false;
-        RG01.isKinematic = false;
-        RG01.velocity = new Vector3(0, -5, 0);
+        Body.isKinematic = false;
+        Body.velocity = new Vector3(0, -5, 0);
     }
 
     // Update is called once per frame
