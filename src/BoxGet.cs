@@ -12,11 +12,11 @@ public class BoxGet : MonoBehaviour
     void Update()
     {
         List<Transform> discs = new List<Transform>();
-        foreach (TagMove T in FindObjectsOfType<TagMove>())
+        foreach (TagMove disk in FindObjectsOfType<TagMove>())
         {
-            Vector3 p = T.transform.position;
+            Vector3 p = disk.transform.position;
             if (Mathf.Abs(p.x - transform.position.x) < 1 && Mathf.Abs(p.z - transform.position.z) < 1)
-                discs.Add(T.transform);
+                discs.Add(disk.transform);
         }
         discs.Sort((a, b) => a.position.y.CompareTo(b.position.y));
 

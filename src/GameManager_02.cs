@@ -24,9 +24,9 @@ public class GameManager_02 : MonoBehaviour
         // TagMove02.Start clears Canmove, so it is set here, once the level has started.
         TagMove02.Canmove = true;
 
-        foreach (Tag_02 T in FindObjectsOfType<Tag_02>())
+        foreach (Tag_02 disk in FindObjectsOfType<Tag_02>())
         {
-            if (T.isMove || T.parent0.name != T.Target)
+            if (disk.isMove || disk.parent0.name != disk.Target)
                 return;
         }
         isWin = true;

@@ -61,9 +61,9 @@ public class Gamemanager : MonoBehaviour
             }
             else if (top == null || int.Parse(top.name) > int.Parse(istouchTag.name))
             {
-                TagMove T = istouchTag.GetComponent<TagMove>();
-                T.New = hit.transform.position + Vector3.up * (8 + count);
-                T.CanMoveA();
+                TagMove disk = istouchTag.GetComponent<TagMove>();
+                disk.New = hit.transform.position + Vector3.up * (8 + count);
+                disk.CanMoveA();
                 touchTag++;
             }
         }
